@@ -2,8 +2,8 @@ using UnityEngine;
 
 public class InteractableSwap : MonoBehaviour
 {
-    private Sprite interactable;
-    private Sprite uninteractable;
+    public Sprite interactable;
+    public Sprite uninteractable;
     private SpriteRenderer renderer;
     // Start is called before the first frame update
     void Start()

@@ -561,7 +561,7 @@ public class PlantController : MonoBehaviour
         }
         else
         {
-            GetComponent<SpriteRenderer>().flipX = true;
+            GetComponent<SpriteRenderer>().flipX = false;
         }
         if (poisonCloud != null)
         {

@@ -1,0 +1,44 @@
+// The tests' part as host: a fresh player loop for each test and small helpers that build the
+// objects of a scene with the tags, layers and components the scripts look up.
+using System;
+using UnityEngine;
+using UnityEngine.InputSystem;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+public abstract class Scene
+{
+    protected Scene()
+    {
+        Host.Reset();
+        Debug.echo = false;
+    }
+
+    protected static GameObject Make(string name, string tag = "Untagged", GameObject parent = null, float x = 0, float y = 0)
+    {
+        GameObject go = MainMenuScene.Make(name, tag, parent);
+        go.transform.position = new Vector3(x, y, 0);
+        return go;
+    }
+
+    protected static T Add<T>(GameObject go) where T : Component, new() => go.AddComponent<T>();
+
+    // Starts the scene with this builder and runs its first frame.
+    protected static void Load(string name, Action build)
+    {
+        Host.RegisterScene(name, build);
+        Host.LoadScene(name);
+        Host.Frame();
+    }
+
+    protected static void Tap(Key key)
+    {
+        Host.Press(key);
+        Host.Frame();
+        Host.Release(key);
+        Host.Frame();
+    }
+
+    protected static bool Posted(string name) => AkSoundEngine.posted.Contains(name);
+}
