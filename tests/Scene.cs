@@ -41,4 +41,13 @@ public abstract class Scene
     }
 
     protected static bool Posted(string name) => AkSoundEngine.posted.Contains(name);
+
+    protected static UnityEngine.UI.Button Button(string name, GameObject parent) => MainMenuScene.MakeButton(name, "Untagged", parent);
+
+    // A level's GameController and player, as every level holds them.
+    protected static PlayerController LevelBasics(float x = 0, float y = 0)
+    {
+        Add<GameController>(Make("GameController", "GameController"));
+        return Add<PlayerController>(Make("Player", "Player", x: x, y: y));
+    }
 }

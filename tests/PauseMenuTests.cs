@@ -1,0 +1,145 @@
+using UnityEngine;
+using UnityEngine.InputSystem;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+using Xunit;
+
+public class PauseMenuTests : Scene
+{
+    PauseScript pause;
+    int builds;
+
+    public PauseMenuTests()
+    {
+        Host.RegisterScene("LevelSelect", () => { });
+        Load("Level2", Build);
+    }
+
+    void Build()
+    {
+        builds++;
+        PlayerController player = LevelBasics();
+        GameObject menu = Make("PauseMenu");
+        pause = Add<PauseScript>(menu);
+        Add<DeactivateOnStart>(menu);
+        player.pauseMenu = menu;
+        pause.selectTime = 0.2f;
+        pause.resumeButton = Button("Resume", menu);
+        pause.restartButton = Button("Restart", menu);
+        pause.controlsButton = Button("Controls", menu);
+        pause.exitButton = Button("Exit", menu);
+        pause.musicVolumeSlider = Slider("Music", menu);
+        pause.sFXVolumeSlider = Slider("Effects", menu);
+        pause.musicMyFill = Add<Image>(Make("MusicFill", parent: menu));
+        pause.sFXMyFill = Add<Image>(Make("EffectsFill", parent: menu));
+        pause.musicSliderBKG = Add<Image>(Make("MusicBackground", parent: menu));
+        pause.sFXSliderBKG = Add<Image>(Make("EffectsBackground", parent: menu));
+        pause.confirmationGO = Make("Confirmation", parent: menu);
+        pause.yesButton = Button("Yes", pause.confirmationGO);
+        pause.noButton = Button("No", pause.confirmationGO);
+        pause.confirmationGO.SetActive(false);
+        pause.controlsGO = Make("Controls", parent: menu);
+        pause.closeButton = Button("Close", pause.controlsGO);
+        pause.keyboard = Make("Keyboard", parent: pause.controlsGO);
+        pause.controller = Make("Gamepad", parent: pause.controlsGO);
+        pause.controlsGO.SetActive(false);
+    }
+
+    static Slider Slider(string name, GameObject parent)
+    {
+        Slider slider = Button(name, parent).gameObject.AddComponent<Slider>();
+        slider.maxValue = 10;
+        return slider;
+    }
+
+    static void Press(Key key, float seconds = 2.5f)
+    {
+        Tap(key);
+        Host.Run(seconds);
+    }
+
+    [Fact]
+    public void EscapeOpensTheMenuThatWrapsAndResumes()
+    {
+        Assert.False(pause.gameObject.activeSelf);
+        Press(Key.Escape, 0.1f);
+        Assert.True(pause.gameObject.activeSelf);
+        Assert.Equal(0f, Time.timeScale);
+        Assert.True(Posted("Pause_Game"));
+        Press(Key.UpArrow, 0.1f);
+        Assert.Equal("ExitHighlighted", pause.exitButton.image.sprite.name);
+        Assert.NotEqual("ResumeHighlighted", pause.resumeButton.image.sprite?.name);
+        Press(Key.DownArrow, 0.1f);
+        Assert.Equal("ResumeHighlighted", pause.resumeButton.image.sprite.name);
+        Assert.NotEqual("ExitHighlighted", pause.exitButton.image.sprite?.name);
+        Press(Key.Enter);
+        Assert.False(pause.gameObject.activeSelf);
+        Assert.Equal(1f, Time.timeScale);
+        Assert.True(Posted("Resume_Game"));
+    }
+
+    [Fact]
+    public void SlidersChangeSendAndSaveTheVolumes()
+    {
+        Press(Key.Escape, 0.1f);
+        for (int i = 0; i < 3; i++) Press(Key.DownArrow, 0.1f);
+        Press(Key.RightArrow, 1f);
+        Assert.Equal(6f, pause.musicVolumeSlider.value);
+        Assert.Equal(0.6f, pause.musicMyFill.fillAmount, 3);
+        Assert.Equal(6f, AkSoundEngine.rtpcValues["MusicVolume"]);
+        Assert.Equal(6f, SaveSystem.LoadOptions().music_vol);
+        for (int i = 0; i < 5; i++) Press(Key.RightArrow, 1f);
+        Assert.Equal(10f, pause.musicVolumeSlider.value);
+        Assert.Equal(1f, pause.musicMyFill.fillAmount);
+
+        Press(Key.DownArrow, 0.1f);
+        Press(Key.LeftArrow, 1f);
+        Assert.Equal(4f, pause.sFXVolumeSlider.value);
+        Assert.Equal(4f, AkSoundEngine.rtpcValues["SFXVolume"]);
+        Options saved = SaveSystem.LoadOptions();
+        Assert.Equal((10f, 4f, "English"), (saved.music_vol, saved.sfx_vol, saved.language));
+    }
+
+    [Fact]
+    public void ControlsShowTheHelpOfTheDeviceInUse()
+    {
+        Press(Key.Escape, 0.1f);
+        Press(Key.DownArrow, 0.1f);
+        Press(Key.DownArrow, 0.1f);
+        Press(Key.Enter);
+        Assert.True(pause.controlsGO.activeSelf);
+        Assert.True(pause.keyboard.activeSelf);
+        Assert.False(pause.controller.activeSelf);
+        Host.ConnectGamepad();
+        Host.Frame();
+        Assert.True(pause.controller.activeSelf);
+        Assert.False(pause.keyboard.activeSelf);
+        Press(Key.Enter);
+        Assert.False(pause.controlsGO.activeSelf);
+    }
+
+    [Fact]
+    public void RestartAndExitAskFirst()
+    {
+        Press(Key.Escape, 0.1f);
+        Press(Key.DownArrow, 0.1f);
+        Press(Key.Enter);
+        Assert.True(pause.confirmationGO.activeSelf);
+        Assert.Equal("NoHighlighted", pause.noButton.image.sprite.name);
+        Press(Key.Enter);
+        Assert.False(pause.confirmationGO.activeSelf);
+        Assert.Equal(1, builds);
+        Press(Key.Enter);
+        Press(Key.DownArrow, 0.1f);
+        Press(Key.Enter);
+        Assert.Equal(2, builds);
+        Assert.Equal(1f, Time.timeScale);
+
+        Press(Key.Escape, 0.1f);
+        Press(Key.UpArrow, 0.1f);
+        Press(Key.Enter);
+        Press(Key.DownArrow, 0.1f);
+        Press(Key.Enter);
+        Assert.Equal("LevelSelect", SceneManager.GetActiveScene().name);
+    }
+}
