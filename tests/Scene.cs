@@ -1,6 +1,8 @@
 // The tests' part as host: a fresh player loop for each test and small helpers that build the
 // objects of a scene with the tags, layers and components the scripts look up.
 using System;
+using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 using UnityEngine.InputSystem;
 using Xunit;
@@ -23,6 +25,25 @@ public abstract class Scene
     }
 
     protected static T Add<T>(GameObject go) where T : Component, new() => go.AddComponent<T>();
+
+    // A trigger box on the object, or on a child of it with the given tag.
+    protected static BoxCollider2D Trigger(GameObject go, string tag = null, float size = 0.5f)
+    {
+        BoxCollider2D box = Add<BoxCollider2D>(tag == null ? go : Make(tag, tag, go, go.transform.position.x, go.transform.position.y));
+        box.isTrigger = true;
+        box.size = new Vector2(size, size);
+        return box;
+    }
+
+    protected static Sprite[] Sprites(string name, int count) => Enumerable.Range(0, count).Select(i => new Sprite { name = name + i }).ToArray();
+
+    protected static void SaveLevels(params (int index, float score)[] scores)
+    {
+        List<Level> levels = Enumerable.Range(0, 40).Select(i => new Level()).ToList();
+        foreach ((int index, float score) in scores) levels[index].score = score;
+        SaveSystem.SaveGame(levels);
+        PlayerPrefs.SetInt("Version", 1);
+    }
 
     // Starts the scene with this builder and runs its first frame.
     protected static void Load(string name, Action build)

@@ -164,16 +164,17 @@ namespace UnityEngine
                 for (int j = i + 1; j < colliders.Count; j++)
                     if (colliders[i].gameObject != colliders[j].gameObject && colliders[i].Overlaps(colliders[j]))
                         now.Add((colliders[i], colliders[j]));
+            HashSet<(Collider2D, Collider2D)> before = touching;
+            touching = now;
+            foreach ((Collider2D a, Collider2D b) in before)
+                if (!now.Contains((a, b)) && (a.isTrigger || b.isTrigger)) Both(a, b, "OnTriggerExit2D");
             foreach ((Collider2D a, Collider2D b) in now)
             {
                 bool trigger = a.isTrigger || b.isTrigger;
-                bool was = touching.Contains((a, b));
+                bool was = before.Contains((a, b));
                 if (trigger) Both(a, b, was ? "OnTriggerStay2D" : "OnTriggerEnter2D");
                 else if (!was) Both(a, b, "OnCollisionEnter2D");
             }
-            foreach ((Collider2D a, Collider2D b) in touching)
-                if (!now.Contains((a, b)) && (a.isTrigger || b.isTrigger)) Both(a, b, "OnTriggerExit2D");
-            touching = now;
         }
 
         static void Both(Collider2D a, Collider2D b, string message)
