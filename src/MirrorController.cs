@@ -39,7 +39,7 @@ public class MirrorController : MonoBehaviour
     {
         sprite_swap = GetComponent<MirrorSpriteSwap>();
         
-        mirrorAngle = 4;
+        mirrorAngle = SelectBeam() + 1;
 
         // Needs an object tagged GameController with a GameController component. Assist mode is
         // copied from show_tutorial here.

@@ -9,13 +9,16 @@ using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
-public abstract class Scene
+public abstract class Scene : IDisposable
 {
     protected Scene()
     {
         Host.Reset();
         Debug.echo = false;
     }
+
+    // No script may have thrown while the test ran.
+    public void Dispose() => Assert.DoesNotContain(Debug.logged, line => line.StartsWith("Exception: "));
 
     protected static GameObject Make(string name, string tag = "Untagged", GameObject parent = null, float x = 0, float y = 0)
     {
@@ -64,6 +67,33 @@ public abstract class Scene
     protected static bool Posted(string name) => AkSoundEngine.posted.Contains(name);
 
     protected static UnityEngine.UI.Button Button(string name, GameObject parent) => MainMenuScene.MakeButton(name, "Untagged", parent);
+
+    // A plant pot as a level holds it: its image, bars and icons, and a child tagged Plant that
+    // light beams and mirrors hit.
+    protected static PlantController Plant(string name, float x = 0, float y = 0, string tag = "PlantPot")
+    {
+        GameObject go = Make(name, tag, x: x, y: y);
+        Add<SpriteRenderer>(go);
+        Add<Animator>(go);
+        PlantController plant = Add<PlantController>(go);
+        GameObject image = Make("Image", parent: go);
+        Add<UnityEngine.UI.Image>(image);
+        Add<Animator>(image);
+        plant.newUIbar = Add<SpriteRenderer>(Make("LightBar", parent: go));
+        plant.growthBarRenderer = Add<SpriteRenderer>(Make("GrowthBar", parent: go));
+        plant.growth_bar = Add<SpriteRenderer>(Make("BottomBar", parent: go));
+        plant.waterIcon = Make("WaterIcon", parent: go);
+        Add<Animator>(plant.waterIcon);
+        plant.fireIcon = Make("FireIcon", parent: go);
+        plant.litIcon = Make("LitIcon", parent: go);
+        Add<SpriteRenderer>(plant.litIcon);
+        Add<Animator>(plant.litIcon);
+        plant.maxIcon = Make("MaxIcon", parent: go);
+        plant.lightBars = Sprites("light", 21);
+        plant.growth_indicators = Sprites("growth", 5);
+        Add<PlantBeamCollision>(Trigger(go, "Plant").gameObject);
+        return plant;
+    }
 
     // A level's GameController and player, as every level holds them.
     protected static PlayerController LevelBasics(float x = 0, float y = 0)

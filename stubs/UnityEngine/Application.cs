@@ -59,7 +59,7 @@ namespace UnityEngine
         public static void Log(object message) => Write(message?.ToString() ?? "Null");
         public static void LogWarning(object message) => Write("Warning: " + message);
         public static void LogError(object message) => Write("Error: " + message);
-        public static void LogException(Exception exception) { Write("Exception: " + exception); System.IO.File.AppendAllText("/tmp/exc.log", exception + "\n"); }
+        public static void LogException(Exception exception) => Write("Exception: " + exception);
     }
 
     public static class PlayerPrefs
