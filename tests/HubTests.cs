@@ -15,7 +15,7 @@ public class HubTests : Scene
 
     public HubTests()
     {
-        SaveLevels((0, 0.7f), (1, 0.8f), (17, 0.9f));
+        SaveLevels((0, 0.7f), (1, 0.8f), (16, 66f), (17, 0.9f));
         foreach (string scene in new[] { "MainMenu", "Level0", "Level1", "Level3", "Level19" })
             Host.RegisterScene(scene, () => { });
         Load("LevelSelect", Build);
@@ -182,8 +182,10 @@ public class HubTests : Scene
         Host.Press(Key.LeftShift);
         Host.Frame();
         Assert.Equal(20f, script.player_speed);
+        Assert.True(player.GetComponent<ParticleSystem>().isPlaying);
         Host.Run(0.1f);
         Assert.Equal(2f, script.player_speed);
+        Assert.False(player.GetComponent<ParticleSystem>().isPlaying);
         Host.Release(Key.D);
         Host.Frame();
         Assert.Equal(0f, player.GetComponent<Rigidbody2D>().velocity.x);

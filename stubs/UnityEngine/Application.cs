@@ -68,7 +68,6 @@ namespace UnityEngine
 
         public static int GetInt(string key, int defaultValue = 0) => ints.TryGetValue(key, out int value) ? value : defaultValue;
         public static void SetInt(string key, int value) => ints[key] = value;
-        public static bool HasKey(string key) => ints.ContainsKey(key);
 
         internal static void Reset() => ints.Clear();
     }

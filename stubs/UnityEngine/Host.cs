@@ -82,7 +82,6 @@ namespace UnityEngine
         public static void Frame()
         {
             RunStarts();
-            Time.unscaledDeltaTime = frame_time;
             real_time += frame_time;
             fixed_time_left += frame_time * Time.timeScale;
             while (fixed_time_left >= fixed_step - 1e-6)
@@ -279,7 +278,6 @@ namespace UnityEngine
             copies[original.transform] = copy.transform;
             copy.transform.localPosition = original.transform.localPosition;
             copy.transform.localRotation = original.transform.localRotation;
-            copy.transform.localScale = original.transform.localScale;
             foreach (Component component in original.components.Skip(1))
             {
                 Component made = component.CloneFor(copy);

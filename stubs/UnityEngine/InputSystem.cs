@@ -13,10 +13,7 @@ namespace UnityEngine.InputSystem
     {
         readonly List<InputAction> actions = new List<InputAction>();
 
-        public string name { get; }
-        public bool enabled => actions.Any(a => a.enabled);
-
-        public InputActionMap(string name) { this.name = name; }
+        public InputActionMap(string name) { }
 
         public InputAction AddAction(string name)
         {

@@ -39,17 +39,10 @@ namespace UnityEngine
             if (go) go.transform.root.gameObject.persistent = true;
         }
 
-        public static T Instantiate<T>(T original) where T : Object
-        {
-            GameObject copy = Host.Instantiate(original is Component c ? c.gameObject : (GameObject)(Object)original, null, null);
-            return original is Component oc ? (T)(Object)copy.GetComponent(oc.GetType()) : (T)(Object)copy;
-        }
+        public static GameObject Instantiate(GameObject original) => Host.Instantiate(original, null, null);
 
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object
-        {
-            GameObject copy = Host.Instantiate(original is Component c ? c.gameObject : (GameObject)(Object)original, position, rotation);
-            return original is Component oc ? (T)(Object)copy.GetComponent(oc.GetType()) : (T)(Object)copy;
-        }
+        public static GameObject Instantiate(GameObject original, Vector3 position, Quaternion rotation) =>
+            Host.Instantiate(original, position, rotation);
     }
 
     public sealed class GameObject : Object
@@ -81,7 +74,6 @@ namespace UnityEngine
 
         public T AddComponent<T>() where T : Component, new() => (T)Host.AddComponent(this, new T());
 
-        public Component GetComponent(Type type) => components.FirstOrDefault(c => type.IsInstanceOfType(c) && !c.destroyed);
         public T GetComponent<T>() => components.Where(c => !c.destroyed).OfType<T>().FirstOrDefault();
 
         public T GetComponentInChildren<T>(bool includeInactive = false) => GetComponentsInChildren<T>(includeInactive).FirstOrDefault();
@@ -102,8 +94,6 @@ namespace UnityEngine
             return default;
         }
 
-        public bool CompareTag(string other) => tag == other;
-
         // Over active scene objects only, in the order they were made.
         public static GameObject FindGameObjectWithTag(string tag) => FindGameObjectsWithTag(tag).FirstOrDefault();
 
@@ -121,12 +111,10 @@ namespace UnityEngine
         public string tag { get => gameObject.tag; set => gameObject.tag = value; }
         public override string name { get => gameObject.name; set => gameObject.name = value; }
 
-        public Component GetComponent(Type type) => gameObject.GetComponent(type);
         public T GetComponent<T>() => gameObject.GetComponent<T>();
         public T GetComponentInChildren<T>(bool includeInactive = false) => gameObject.GetComponentInChildren<T>(includeInactive);
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) => gameObject.GetComponentsInChildren<T>(includeInactive);
         public T GetComponentInParent<T>() => gameObject.GetComponentInParent<T>();
-        public bool CompareTag(string other) => gameObject.tag == other;
 
         internal Component CloneFor(GameObject owner)
         {
@@ -166,17 +154,15 @@ namespace UnityEngine
         public void StopCoroutine(Coroutine routine) => Host.StopCoroutines(c => c.handle == routine);
         public void StopCoroutine(IEnumerator routine) => Host.StopCoroutines(c => c.owner == this && c.routine == routine);
         public void StopAllCoroutines() => Host.StopCoroutines(c => c.owner == this);
-        public static void print(object message) => Debug.Log(message);
     }
 
-    public class Transform : Component, IEnumerable
+    public class Transform : Component
     {
         Transform parent_transform;
         internal readonly List<Transform> children = new List<Transform>();
 
         public Vector3 localPosition;
         public Quaternion localRotation = Quaternion.identity;
-        public Vector3 localScale = Vector3.one;
 
         public Transform parent
         {
@@ -201,7 +187,6 @@ namespace UnityEngine
         }
 
         public Vector3 up => rotation * Vector3.up;
-        public Vector3 right => rotation * Vector3.right;
         public Vector3 forward => rotation * Vector3.forward;
 
         public void SetParent(Transform new_parent, bool worldPositionStays = true)
@@ -226,8 +211,6 @@ namespace UnityEngine
             foreach (Transform child in children.ToArray())
                 foreach (Transform t in child.Subtree()) yield return t;
         }
-
-        public IEnumerator GetEnumerator() => children.ToList().GetEnumerator();
     }
 
     public sealed class Coroutine

@@ -75,13 +75,13 @@ namespace UnityEngine
 
     public class BoxCollider2D : Collider2D
     {
-        public Vector2 size = Vector2.one;
+        public Vector2 size = new Vector2(1, 1);
         internal override Vector2 half => size / 2f;
     }
 
     public class CapsuleCollider2D : Collider2D
     {
-        public Vector2 size = Vector2.one;
+        public Vector2 size = new Vector2(1, 1);
         internal override Vector2 half => size / 2f;
     }
 
@@ -100,9 +100,7 @@ namespace UnityEngine
     public class Collision2D
     {
         public Collider2D collider { get; internal set; }
-        public Collider2D otherCollider { get; internal set; }
         public GameObject gameObject => collider.gameObject;
-        public Transform transform => collider.transform;
     }
 
     public struct RaycastHit2D
@@ -110,7 +108,6 @@ namespace UnityEngine
         public Collider2D collider { get; internal set; }
         public Vector2 point { get; internal set; }
         public float distance { get; internal set; }
-        public Transform transform => collider.transform;
 
         public static implicit operator bool(RaycastHit2D hit) => hit.collider != null;
     }
@@ -187,7 +184,7 @@ namespace UnityEngine
         static void Send(Collider2D self, Collider2D other, string message)
         {
             if (!self || !self.gameObject.activeInHierarchy) return;
-            object argument = message.StartsWith("OnCollision") ? new Collision2D { collider = other, otherCollider = self } : (object)other;
+            object argument = message.StartsWith("OnCollision") ? new Collision2D { collider = other } : (object)other;
             List<GameObject> targets = new List<GameObject> { self.gameObject };
             Rigidbody2D body = self.attachedRigidbody;
             if (body && body.gameObject != self.gameObject) targets.Add(body.gameObject);
