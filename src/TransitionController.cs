@@ -42,7 +42,8 @@ public class TransitionController : MonoBehaviour
     {
         in_transition = true;
         GameObject player = GameObject.FindGameObjectWithTag("Player");
-        player.GetComponent<LevelSelectScript>().transitioning = true;
+        LevelSelectScript script = player.GetComponent<LevelSelectScript>();
+        script.transitioning = true;
         yield return new WaitForSeconds(transition_time);
         if (rotating)
         {
@@ -54,7 +55,7 @@ public class TransitionController : MonoBehaviour
             player.GetComponent<SpriteLayerChange>().UpdateLayer();
         }
         current_area = next_area;
-        player.GetComponent<LevelSelectScript>().transitioning = false;
+        script.transitioning = false;
         in_transition = false;
     }
 }

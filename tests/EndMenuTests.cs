@@ -40,12 +40,6 @@ public class EndMenuTests : Scene
         setup?.Invoke(end);
     });
 
-    static void Press(Key key, float seconds = 0.1f)
-    {
-        Tap(key);
-        Host.Run(seconds);
-    }
-
     static string Scene => SceneManager.GetActiveScene().name;
 
     [Fact]
@@ -57,7 +51,7 @@ public class EndMenuTests : Scene
         stars.PlayWinSound();
         Assert.True(Posted("Star") && Posted("Win"));
         Assert.Equal("NextSelected", end.nextButton.image.sprite.name);
-        Press(Key.Enter, 2.5f);
+        Tap(Key.Enter, 2.5f);
         Assert.Equal("Level3", Scene);
         Host.Run(1f);
         Assert.Equal("Level4", Scene);
@@ -72,17 +66,17 @@ public class EndMenuTests : Scene
         Assert.True(Posted("Lose"));
         Assert.Equal("RestartSelected", end.restartButton.image.sprite.name);
         Assert.Equal("NextDisabled", end.nextButton.image.sprite.name);
-        Press(Key.RightArrow);
+        Tap(Key.RightArrow, 0.1f);
         Assert.Equal("ReturnSelected", end.returnButton.image.sprite.name);
-        Press(Key.LeftArrow);
+        Tap(Key.LeftArrow, 0.1f);
         Assert.Equal("RestartSelected", end.restartButton.image.sprite.name);
-        Press(Key.Enter, 4f);
+        Tap(Key.Enter, 4f);
         Assert.Equal("Level3", Scene);
         Assert.NotEqual("RestartSelected", end.restartButton.image.sprite.name);
 
         stars.PlayLoseSound();
-        Press(Key.LeftArrow);
-        Press(Key.Enter, 4f);
+        Tap(Key.LeftArrow, 0.1f);
+        Tap(Key.Enter, 4f);
         Assert.Equal("LevelSelect", Scene);
     }
 
@@ -98,7 +92,7 @@ public class EndMenuTests : Scene
         GameObject.FindGameObjectWithTag("GameController").GetComponent<GameController>().levels[level].score = saved;
         end.score = 0.7f;
         stars.PlayWinSound();
-        Press(Key.Enter, 4f);
+        Tap(Key.Enter, 4f);
         Assert.Equal(next, Scene);
     }
 
@@ -110,7 +104,7 @@ public class EndMenuTests : Scene
         Build("Level16", e => { e.finalLevel = true; e.tracer2Prefab = tracer; });
         end.score = 0.9f;
         stars.PlayWinSound();
-        Press(Key.Enter, 4f);
+        Tap(Key.Enter, 4f);
         Assert.Equal("MainMenu", Scene);
         Assert.Equal(1, Marker.made);
     }
@@ -128,10 +122,10 @@ public class EndMenuTests : Scene
         });
         Assert.False(info.activeSelf);
         Assert.Equal("NextSelected", end.nextButton.image.sprite.name);
-        Press(Key.Enter, 2.5f);
+        Tap(Key.Enter, 2.5f);
         Assert.True(info.activeSelf);
         Assert.Equal(0f, Time.timeScale);
-        Press(Key.Enter, 2.5f);
+        Tap(Key.Enter, 2.5f);
         Assert.False(info.activeSelf);
         Assert.Equal("Level15", Scene);
     }
@@ -146,14 +140,14 @@ public class EndMenuTests : Scene
             tutorial = Add<TutorialController>(Make("Tutorial", "Tutorial"));
         });
         Assert.Equal("RestartSelected", end.restartButton.image.sprite.name);
-        Press(Key.RightArrow);
+        Tap(Key.RightArrow, 0.1f);
         Assert.Equal("ReturnSelected", end.returnButton.image.sprite.name);
         tutorial.LitPlant();
         tutorial.FullyGrown();
-        Press(Key.RightArrow);
-        Press(Key.RightArrow);
+        Tap(Key.RightArrow, 0.1f);
+        Tap(Key.RightArrow, 0.1f);
         Assert.Equal("NextSelected", end.nextButton.image.sprite.name);
-        Press(Key.Enter, 4f);
+        Tap(Key.Enter, 4f);
         Assert.Equal("Level1", Scene);
     }
 }

@@ -77,9 +77,9 @@ public class HubTests : Scene
         Add<Animator>(Make("TapAnimation", parent: tap));
         Trigger(tap, "Tap");
 
-        level0 = Plant("Level0", 0, 0, -6);
-        level1 = Plant("Level1", 1, 18, 6);
-        level3 = Plant("Level3", 3, 20, 8);
+        level0 = LevelPlant("Level0", 0, 0, -6);
+        level1 = LevelPlant("Level1", 1, 18, 6);
+        level3 = LevelPlant("Level3", 3, 20, 8);
 
         dog = Make("Dog", "Dog", x: 10);
         Add<Animator>(dog);
@@ -107,7 +107,7 @@ public class HubTests : Scene
         return go;
     }
 
-    GameObject Plant(string name, int index, int hardIndex, float x)
+    GameObject LevelPlant(string name, int index, int hardIndex, float x)
     {
         GameObject go = Make(name, "LevelPlant", x: x);
         Add<SpriteRenderer>(go);
@@ -147,7 +147,7 @@ public class HubTests : Scene
         Host.Run(0.1f);
     }
 
-    static void Press(Key key, float seconds)
+    static void Hold(Key key, float seconds)
     {
         Host.Press(key);
         Host.Run(seconds);
@@ -215,7 +215,7 @@ public class HubTests : Scene
         Assert.Equal("near", Sprite(can));
         Tap(Key.LeftCtrl);
         Assert.False(can.GetComponent<SpriteRenderer>().enabled);
-        Press(Key.D, 1f);
+        Hold(Key.D, 1f);
         Host.Run(0.1f);
         Assert.True(player.transform.position.x > 3.6f);
         Tap(Key.Space);
@@ -241,7 +241,7 @@ public class HubTests : Scene
         GoTo(tap);
         Tap(Key.Space);
         Host.Run(0.5f);
-        Press(Key.W, 0.1f);
+        Hold(Key.W, 0.1f);
         Host.Run(1.5f);
         Assert.False(script.can_filled);
         Assert.False(tap.GetComponentInChildren<Animator>().GetBool("TapOn"));
@@ -363,7 +363,7 @@ public class HubTests : Scene
         Assert.Equal(new Vector3(1, 0.5f, 0), player.transform.position);
 
         player.transform.position = new Vector3(-4.6f, 0, 0);
-        Press(Key.D, 0.3f);
+        Hold(Key.D, 0.3f);
         Host.Run(1f);
         float x = player.transform.position.x;
         Tap(Key.Q);

@@ -13,18 +13,12 @@ public class MainMenuTests : Scene
     static bool Open(string tag) =>
         GameObject.FindGameObjectWithTag("CanvasEnglish").GetComponentsInChildren<Transform>(true).First(t => t.gameObject.tag == tag).gameObject.activeSelf;
 
-    static void Press(Key key)
-    {
-        Tap(key);
-        Host.Run(0.3f);
-    }
-
     [Fact]
     public void EnterOnStartLoadsLevelSelect()
     {
         Host.RegisterScene("LevelSelect", () => { });
         Load("MainMenu", MainMenuScene.Build);
-        Press(Key.Enter);
+        Tap(Key.Enter, 0.3f);
         Assert.Equal("LevelSelect", SceneManager.GetActiveScene().name);
     }
 
@@ -33,23 +27,23 @@ public class MainMenuTests : Scene
     {
         Load("MainMenu", MainMenuScene.Build);
         Assert.Equal("StartButtonHighlighted", Shown("StartButton"));
-        Press(Key.UpArrow);
+        Tap(Key.UpArrow, 0.3f);
         Assert.Equal(new[] { "StartButtonNormal", "OptionsButtonNormal", "CreditsButtonNormal", "QuitButtonHighlighted" },
             new[] { "StartButton", "OptionsButton", "CreditsButton", "QuitButton" }.Select(Shown));
-        Press(Key.DownArrow);
+        Tap(Key.DownArrow, 0.3f);
         Assert.Equal("StartButtonHighlighted", Shown("StartButton"));
         Assert.Equal("QuitButtonNormal", Shown("QuitButton"));
 
-        Press(Key.UpArrow);
-        Press(Key.Enter);
+        Tap(Key.UpArrow, 0.3f);
+        Tap(Key.Enter, 0.3f);
         Assert.True(Open("ConfirmationGO"));
         Assert.Equal("NoButtonHighlighted", Shown("NoButton"));
-        Press(Key.Enter);
+        Tap(Key.Enter, 0.3f);
         Assert.False(Open("ConfirmationGO"));
         Assert.False(Application.quitRequested);
-        Press(Key.Enter);
-        Press(Key.DownArrow);
-        Press(Key.Enter);
+        Tap(Key.Enter, 0.3f);
+        Tap(Key.DownArrow, 0.3f);
+        Tap(Key.Enter, 0.3f);
         Assert.True(Application.quitRequested);
     }
 
@@ -57,25 +51,25 @@ public class MainMenuTests : Scene
     public void CreditsPanelMovesOpensPagesAndCloses()
     {
         Load("MainMenu", MainMenuScene.Build);
-        Press(Key.DownArrow);
-        Press(Key.DownArrow);
-        Press(Key.Enter);
+        Tap(Key.DownArrow, 0.3f);
+        Tap(Key.DownArrow, 0.3f);
+        Tap(Key.Enter, 0.3f);
         Assert.True(Open("CreditsGO"));
         Assert.Equal("CloseButtonHighlighted", Shown("CloseButton"));
-        Press(Key.RightArrow);
-        Press(Key.RightArrow);
+        Tap(Key.RightArrow, 0.3f);
+        Tap(Key.RightArrow, 0.3f);
         Assert.Equal("WebsiteButtonHighlighted", Shown("WebsiteButton"));
         Assert.Equal("DonateButtonNormal", Shown("DonateButton"));
-        Press(Key.LeftArrow);
+        Tap(Key.LeftArrow, 0.3f);
         Assert.Equal("DonateButtonHighlighted", Shown("DonateButton"));
-        Press(Key.RightArrow);
-        Press(Key.Enter);
+        Tap(Key.RightArrow, 0.3f);
+        Tap(Key.Enter, 0.3f);
         Assert.Equal(new[] { "https://www.studio.example/growbig" }, Application.openedURLs);
         Assert.False(Open("CreditsGO"));
 
-        Press(Key.Enter);
+        Tap(Key.Enter, 0.3f);
         Assert.True(Open("CreditsGO"));
-        Press(Key.Escape);
+        Tap(Key.Escape, 0.3f);
         Assert.False(Open("CreditsGO"));
     }
 

@@ -52,27 +52,21 @@ public class PauseMenuTests : Scene
         return slider;
     }
 
-    static void Press(Key key, float seconds = 2.5f)
-    {
-        Tap(key);
-        Host.Run(seconds);
-    }
-
     [Fact]
     public void EscapeOpensTheMenuThatWrapsAndResumes()
     {
         Assert.False(pause.gameObject.activeSelf);
-        Press(Key.Escape, 0.1f);
+        Tap(Key.Escape, 0.1f);
         Assert.True(pause.gameObject.activeSelf);
         Assert.Equal(0f, Time.timeScale);
         Assert.True(Posted("Pause_Game"));
-        Press(Key.UpArrow, 0.1f);
+        Tap(Key.UpArrow, 0.1f);
         Assert.Equal("ExitHighlighted", pause.exitButton.image.sprite.name);
         Assert.NotEqual("ResumeHighlighted", pause.resumeButton.image.sprite?.name);
-        Press(Key.DownArrow, 0.1f);
+        Tap(Key.DownArrow, 0.1f);
         Assert.Equal("ResumeHighlighted", pause.resumeButton.image.sprite.name);
         Assert.NotEqual("ExitHighlighted", pause.exitButton.image.sprite?.name);
-        Press(Key.Enter);
+        Tap(Key.Enter, 2.5f);
         Assert.False(pause.gameObject.activeSelf);
         Assert.Equal(1f, Time.timeScale);
         Assert.True(Posted("Resume_Game"));
@@ -81,19 +75,19 @@ public class PauseMenuTests : Scene
     [Fact]
     public void SlidersChangeSendAndSaveTheVolumes()
     {
-        Press(Key.Escape, 0.1f);
-        for (int i = 0; i < 3; i++) Press(Key.DownArrow, 0.1f);
-        Press(Key.RightArrow, 1f);
+        Tap(Key.Escape, 0.1f);
+        for (int i = 0; i < 3; i++) Tap(Key.DownArrow, 0.1f);
+        Tap(Key.RightArrow, 1f);
         Assert.Equal(6f, pause.musicVolumeSlider.value);
         Assert.Equal(0.6f, pause.musicMyFill.fillAmount, 3);
         Assert.Equal(6f, AkSoundEngine.rtpcValues["MusicVolume"]);
         Assert.Equal(6f, SaveSystem.LoadOptions().music_vol);
-        for (int i = 0; i < 5; i++) Press(Key.RightArrow, 1f);
+        for (int i = 0; i < 5; i++) Tap(Key.RightArrow, 1f);
         Assert.Equal(10f, pause.musicVolumeSlider.value);
         Assert.Equal(1f, pause.musicMyFill.fillAmount);
 
-        Press(Key.DownArrow, 0.1f);
-        Press(Key.LeftArrow, 1f);
+        Tap(Key.DownArrow, 0.1f);
+        Tap(Key.LeftArrow, 1f);
         Assert.Equal(4f, pause.sFXVolumeSlider.value);
         Assert.Equal(4f, AkSoundEngine.rtpcValues["SFXVolume"]);
         Options saved = SaveSystem.LoadOptions();
@@ -103,10 +97,10 @@ public class PauseMenuTests : Scene
     [Fact]
     public void ControlsShowTheHelpOfTheDeviceInUse()
     {
-        Press(Key.Escape, 0.1f);
-        Press(Key.DownArrow, 0.1f);
-        Press(Key.DownArrow, 0.1f);
-        Press(Key.Enter);
+        Tap(Key.Escape, 0.1f);
+        Tap(Key.DownArrow, 0.1f);
+        Tap(Key.DownArrow, 0.1f);
+        Tap(Key.Enter, 2.5f);
         Assert.True(pause.controlsGO.activeSelf);
         Assert.True(pause.keyboard.activeSelf);
         Assert.False(pause.controller.activeSelf);
@@ -114,32 +108,32 @@ public class PauseMenuTests : Scene
         Host.Frame();
         Assert.True(pause.controller.activeSelf);
         Assert.False(pause.keyboard.activeSelf);
-        Press(Key.Enter);
+        Tap(Key.Enter, 2.5f);
         Assert.False(pause.controlsGO.activeSelf);
     }
 
     [Fact]
     public void RestartAndExitAskFirst()
     {
-        Press(Key.Escape, 0.1f);
-        Press(Key.DownArrow, 0.1f);
-        Press(Key.Enter);
+        Tap(Key.Escape, 0.1f);
+        Tap(Key.DownArrow, 0.1f);
+        Tap(Key.Enter, 2.5f);
         Assert.True(pause.confirmationGO.activeSelf);
         Assert.Equal("NoHighlighted", pause.noButton.image.sprite.name);
-        Press(Key.Enter);
+        Tap(Key.Enter, 2.5f);
         Assert.False(pause.confirmationGO.activeSelf);
         Assert.Equal(1, builds);
-        Press(Key.Enter);
-        Press(Key.DownArrow, 0.1f);
-        Press(Key.Enter);
+        Tap(Key.Enter, 2.5f);
+        Tap(Key.DownArrow, 0.1f);
+        Tap(Key.Enter, 2.5f);
         Assert.Equal(2, builds);
         Assert.Equal(1f, Time.timeScale);
 
-        Press(Key.Escape, 0.1f);
-        Press(Key.UpArrow, 0.1f);
-        Press(Key.Enter);
-        Press(Key.DownArrow, 0.1f);
-        Press(Key.Enter);
+        Tap(Key.Escape, 0.1f);
+        Tap(Key.UpArrow, 0.1f);
+        Tap(Key.Enter, 2.5f);
+        Tap(Key.DownArrow, 0.1f);
+        Tap(Key.Enter, 2.5f);
         Assert.Equal("LevelSelect", SceneManager.GetActiveScene().name);
     }
 }

@@ -56,12 +56,14 @@ public abstract class Scene : IDisposable
         Host.Frame();
     }
 
-    protected static void Tap(Key key)
+    // Presses and releases a key, then runs the given time.
+    protected static void Tap(Key key, float seconds = 0f)
     {
         Host.Press(key);
         Host.Frame();
         Host.Release(key);
         Host.Frame();
+        Host.Run(seconds);
     }
 
     protected static bool Posted(string name) => AkSoundEngine.posted.Contains(name);

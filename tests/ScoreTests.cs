@@ -12,7 +12,7 @@ public class ScoreTests : Scene
         Load("Level1", () =>
         {
             score = Add<ScoreToImage>(Make("Score"));
-            score.numbers = Enumerable.Range(0, 10).Select(n => new Sprite { name = n.ToString() }).ToArray();
+            score.numbers = Sprites("", 10);
             score.digits = Enumerable.Range(0, 3).Select(i => Add<SpriteRenderer>(Make("Digit" + i))).ToArray();
             score.digits2 = Enumerable.Range(0, 2).Select(i => Add<SpriteRenderer>(Make("Digit2" + i))).ToArray();
             score.digitsAlt = Enumerable.Range(0, 3).Select(i => Add<Image>(Make("Image" + i))).ToArray();

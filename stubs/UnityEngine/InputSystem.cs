@@ -37,7 +37,6 @@ namespace UnityEngine.InputSystem
         public struct CompositeSyntax
         {
             internal InputAction action;
-            internal string composite;
 
             // Parts: "Up", "Down", "Left", "Right" of a 2DVector, "Negative", "Positive" of a 1DAxis.
             public CompositeSyntax With(string part, string binding)
@@ -76,7 +75,7 @@ namespace UnityEngine.InputSystem
         public CompositeSyntax AddCompositeBinding(string composite)
         {
             vector = composite == "2DVector";
-            return new CompositeSyntax { action = this, composite = composite };
+            return new CompositeSyntax { action = this };
         }
 
         public void Enable() => enabled = true;
