@@ -34,17 +34,20 @@ public static class MainMenuScene
 
     public static void Build()
     {
-        Make("CanvasSpanish", "CanvasSpanish");
-        GameObject canvas = Make("CanvasEnglish", "CanvasEnglish");
-        foreach (string item in new[] { "Start", "Options", "Credits", "Quit" })
-            MakeButton(item + "Button", item + "Button", canvas);
-        GameObject credits = Make("Credits", "CreditsGO", canvas);
-        foreach (string item in new[] { "Website", "Close", "Donate" })
-            MakeButton(item + "Button", item + "Button", credits);
-        GameObject confirmation = Make("Confirmation", "ConfirmationGO", canvas);
-        confirmation.AddComponent<DeactivateOnStart>();
-        MakeButton("YesButton", "YesButton", confirmation);
-        MakeButton("NoButton", "NoButton", confirmation);
+        // Each language's canvas holds the whole menu; the saved language keeps its own.
+        foreach (string language in new[] { "Spanish", "English" })
+        {
+            GameObject canvas = Make("Canvas" + language, "Canvas" + language);
+            foreach (string item in new[] { "Start", "Options", "Credits", "Quit" })
+                MakeButton(item + "Button", item + "Button", canvas);
+            GameObject credits = Make("Credits", "CreditsGO", canvas);
+            foreach (string item in new[] { "Website", "Close", "Donate" })
+                MakeButton(item + "Button", item + "Button", credits);
+            GameObject confirmation = Make("Confirmation", "ConfirmationGO", canvas);
+            confirmation.AddComponent<DeactivateOnStart>();
+            MakeButton("YesButton", "YesButton", confirmation);
+            MakeButton("NoButton", "NoButton", confirmation);
+        }
         Make("Radio", "Radio");
         Make("MainMenu").AddComponent<MainMenuScript>().selectTime = 0.2f;
     }

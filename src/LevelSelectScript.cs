@@ -637,7 +637,7 @@ public class LevelSelectScript : MonoBehaviour
                 currently_interacting = true;
             }
 
-            else if (hard_can && has_hard_can && plant && plant.GetComponent<LevelPlantController>().hardmode_unlocked)
+            else if (hard_can && has_hard_can && plant && can_filled && plant.GetComponent<LevelPlantController>().hardmode_unlocked)
             {
                 completionUI.sprite = completionBars[0];
                 animator.SetTrigger("Watering");

@@ -279,6 +279,15 @@ public class HubTests : Scene
     [Fact]
     public void HardCanOpensTheHardLevelOfAPassedPlant()
     {
+        // An unfilled hard can waters nothing.
+        GoTo(hardCan);
+        Tap(Key.LeftCtrl);
+        GoTo(level1);
+        Tap(Key.Space);
+        Host.Run(2.5f);
+        Assert.True(Is("LevelSelect"));
+        Tap(Key.LeftCtrl);
+
         FillCan();
         GoTo(can);
         Tap(Key.LeftCtrl);

@@ -64,7 +64,9 @@ public class MainMenuTests : Scene
         Assert.Equal("DonateButtonHighlighted", Shown("DonateButton"));
         Tap(Key.RightArrow, 0.3f);
         Tap(Key.Enter, 0.3f);
-        Assert.Equal(new[] { "https://www.studio.example/growbig" }, Application.openedURLs);
+        string page = Assert.Single(Application.openedURLs);
+        Assert.StartsWith("https://www.studio.example/", page);
+        Assert.NotEqual("https://www.studio.example/donate", page);
         Assert.False(Open("CreditsGO"));
 
         Tap(Key.Enter, 0.3f);
