@@ -44,7 +44,6 @@ public static class MainMenuScene
             foreach (string item in new[] { "Website", "Close", "Donate" })
                 MakeButton(item + "Button", item + "Button", credits);
             GameObject confirmation = Make("Confirmation", "ConfirmationGO", canvas);
-            confirmation.AddComponent<DeactivateOnStart>();
             MakeButton("YesButton", "YesButton", confirmation);
             MakeButton("NoButton", "NoButton", confirmation);
         }

@@ -114,8 +114,7 @@ public class AchievementManager : MonoBehaviour
             {
                 SteamUserStats.SetAchievement("GETXHELL");
             }
-            // Level 16 returns before StoreStats, so its achievements are only set locally until a
-            // later StoreStats call.
+            SteamUserStats.StoreStats();
             return;
         }
         // Reached only for index 17 and above, since every lower index took one of the branches
@@ -142,7 +141,7 @@ public class AchievementManager : MonoBehaviour
                 SteamUserStats.SetAchievement("HARD_ANCIENT_PERFECTLY");
             }
         }
-        else if (index < 28)
+        else if (index < 29)
         {
             if (!GetAchievement("HARD_JUNGLE") && CompletedSpecificLevels(25))
             {

@@ -154,6 +154,9 @@ public class AlienController : MonoBehaviour
     {
         if (appeared)
         {
+            // Ends a switch visit cut short, so its coroutine cannot send a later alien back.
+            StopAllCoroutines();
+            animator.SetBool("SwitchArrival", false);
             returning = true;
             moving = false;
         }

@@ -58,8 +58,8 @@ public class CatController : MonoBehaviour
     {
         original_pos = transform.position;
         //Calulate true wander amount (inbetween range)
-        true_cat_wait_time = (int)Random.Range(min_cat_wait_time, max_cat_wait_time);
-        true_wander_amount = (int)Random.Range(min_wander_amount, max_wander_amount);
+        true_cat_wait_time = Mathf.RoundToInt(Random.Range(min_cat_wait_time, max_cat_wait_time));
+        true_wander_amount = Mathf.RoundToInt(Random.Range(min_wander_amount, max_wander_amount));
         animator = GetComponent<Animator>();
 
         catHasWarned = false;
@@ -155,6 +155,7 @@ public class CatController : MonoBehaviour
         }
 
         //Check if there is an collision between cat and closest plant
+        pos2d = new Vector2(transform.position.x, transform.position.y);
         Vector2 dir = objective - pos2d;
         float dist2 = dir.magnitude;
         LayerMask mask = chase_mask;
@@ -193,7 +194,6 @@ public class CatController : MonoBehaviour
             animator.SetBool("IsFleeing", true);
             // Time.deltaTime inside FixedUpdate is the fixed timestep.
             nextPos = Vector2.MoveTowards(currPos, destination, cat_speed * cat_flee_mulitplier * Time.deltaTime);
-            // The animation speed is left at the flee multiplier after fleeing ends.
             animator.SetFloat("speed", cat_flee_mulitplier);
         }
         else
@@ -341,6 +341,8 @@ public class CatController : MonoBehaviour
     IEnumerator CatReenter()
     {
         fleeing = false;
+        animator.SetBool("IsFleeing", false);
+        animator.SetFloat("speed", 1f);
         wandering = false;
         // Clearing these flags reruns the full warning and entry sequence once the cat respawns.
         cat_appeared = false;

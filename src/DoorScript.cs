@@ -44,9 +44,9 @@ public class DoorScript : MonoBehaviour
         yield return new WaitForSeconds(((opening_delay/2)));
         GameObject[] plants = GameObject.FindGameObjectsWithTag("LevelPlant");
         GameObject plant = null;
-        // The check is skipped unless there are at least two level plants; with no match the plant
-        // is null.
-        if (plants.Length > 1) 
+        // The check is skipped when there is no level plant; with no match the plant is null and
+        // only the saved flag can open the gate.
+        if (plants.Length > 0) 
         {
             for(int i = 0; i < plants.Length; i++)
             {
@@ -60,7 +60,7 @@ public class DoorScript : MonoBehaviour
             // The PlayerPrefs key is per door id, so once opened a door stays open in later
             // sessions.
             string temp = "Door" + door_id;
-            if (plant.GetComponent<LevelPlantController>().score >= 0.5 || PlayerPrefs.GetInt(temp, 0) == 1)
+            if ((plant != null && plant.GetComponent<LevelPlantController>().score >= 0.5) || PlayerPrefs.GetInt(temp, 0) == 1)
             {
                 if (initialDoor)
                 {

@@ -182,7 +182,7 @@ public class EndScript : MonoBehaviour
             {
                 // TutorialCompleted is looked up by tag on every call, so a "Tutorial" tagged
                 // object must exist whenever tutorial is true.
-                if (TutorialCompleted() && currentlySelected == 4)
+                if (currentlySelected == 4)
                 {                  
                     currentlySelected -= 3;
                 }
@@ -255,8 +255,7 @@ public class EndScript : MonoBehaviour
     }
 
     /// <summary>
-    /// Input is not closed while a press is playing, so Enter pressed again before selectTime
-    /// passes starts a second press.
+    /// Input is closed while a press is playing and while a fade runs, so one press acts once.
     /// </summary>
     private void Select()
     {
@@ -312,9 +311,11 @@ public class EndScript : MonoBehaviour
 
     private IEnumerator ButtonPress(Button currentButton)
     {
+        canInput = false;
         currentButton.image.sprite = currentButton.spriteState.pressedSprite;
         // Scaled time: at timeScale 0.1 a selectTime of 0.2 lasts about 2 real seconds.
         yield return new WaitForSeconds(selectTime);
+        canInput = true;
         currentButton.image.sprite = currentButton.spriteState.selectedSprite;
         ButtonAction();
     }
@@ -380,6 +381,8 @@ public class EndScript : MonoBehaviour
     /// </summary>
     private IEnumerator FadeDelay()
     {
+        // Input stays open only when there is no fade to wait for.
+        canInput = GameObject.FindGameObjectWithTag("FadeUI") == null;
         switch (currentlySelected)
         {
             case 1:

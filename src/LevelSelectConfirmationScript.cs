@@ -94,6 +94,8 @@ public class LevelSelectConfirmationScript : MonoBehaviour
     }
     IEnumerator ButtonPress(Button currentButton)
     {
+        // Menu keys wait for the pressed button, so its own choice is the one carried out.
+        input.Menu.Disable();
         currentButton.image.sprite = currentButton.spriteState.pressedSprite;
         // This waits in scaled time, which is why Select restores the time scale before starting
         // this coroutine.

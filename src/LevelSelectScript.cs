@@ -297,12 +297,12 @@ public class LevelSelectScript : MonoBehaviour
             // Only then is the can picked up or put down.
             if (((Time.timeScale == 1f) && (currently_interacting)))
             {
-                if (plant)
+                if (plant && can_filled && (has_can || has_hard_can))
                 {
                     AkSoundEngine.PostEvent("Stop_Water_Plant", plant);
                     GetComponent<Animator>().SetBool("Watering", false);
                 }
-                else if (tap)
+                else if (tap && has_can)
                 {
                     tap.GetComponentInChildren<Animator>().SetBool("TapOn", false);
                     AkSoundEngine.PostEvent("Tap_Off", tap);
@@ -382,11 +382,15 @@ public class LevelSelectScript : MonoBehaviour
                 }
 				has_can = false;
                 Debug.Log("CanDropped");
-                if (plant)
+                if (plant && plant.name != "Level0" && plant.name != "Level17")
                 {
                     // has_can is already false here, so Swap only tells the plant that no hard can
                     // is involved.
                     plant.GetComponent<LevelPlantController>().Swap(false, has_hard_can);
+                }
+                else if (plant)
+                {
+                    plant.GetComponent<TutorialPlantController>().Swap(false);
                 }
                 if (currently_interacting)
                 {
@@ -833,8 +837,8 @@ public class LevelSelectScript : MonoBehaviour
                 {
                     string level = plant.name;
                     Debug.Log(level);
-                    // Level0 and Level17 are entered regardless of unlock state. The later
-                    // unlocked check still runs for them, so they need a LevelPlantController too.
+                    // Level0 and Level17 are entered regardless of unlock state; the unlocked check
+                    // is for the other plants.
                     if (level == "Level0" || level == "Level17")
                     {
                         if (Application.CanStreamedLevelBeLoaded(level))
@@ -846,7 +850,7 @@ public class LevelSelectScript : MonoBehaviour
                             Debug.Log("Error trying to load scene: " + level);
                         }
                     }
-                    if (plant.GetComponent<LevelPlantController>().unlocked)
+                    else if (plant.GetComponent<LevelPlantController>().unlocked)
                     {
                         if (Application.CanStreamedLevelBeLoaded(level))
                         {
@@ -944,22 +948,22 @@ public class LevelSelectScript : MonoBehaviour
                 AkSoundEngine.SetRTPCValue("FootSteps_Volume", 100f);
                 if (currently_interacting)
                 {
-                    if (can_filled && can)
+                    if (can_filled && has_can)
                     {
                         AkSoundEngine.PostEvent("Stop_Water_Plant", plant);
                         GetComponent<Animator>().SetBool("Watering", false);
                     }
-                    else if (!can_filled && can)
+                    else if (!can_filled && has_can)
                     {
                         tap.GetComponentInChildren<Animator>().SetBool("TapOn", false);
                         AkSoundEngine.PostEvent("Tap_Off", tap);
                     }
-                    else if (can_filled && hard_can)
+                    else if (can_filled && has_hard_can)
                     {
                         AkSoundEngine.PostEvent("Stop_Water_Plant", plant);
                         GetComponent<Animator>().SetBool("Watering", false);
                     }
-                    else if (!can_filled && hard_can)
+                    else if (!can_filled && has_hard_can)
                     {
                         tap.GetComponentInChildren<Animator>().SetBool("TapOn", false);
                         AkSoundEngine.PostEvent("Tap_Off", tap);
@@ -1574,7 +1578,7 @@ public class LevelSelectScript : MonoBehaviour
         bottomBarText.GetComponent<Animator>().SetBool("Hidden", true);
         currentText = "can";
         yield return new WaitForSeconds(can_tutorial_delay);
-        if (!has_can)
+        if (!has_can && !has_hard_can)
         {
             bottomBarText.SetActive(true);
             bottomBarText.GetComponent<Animator>().SetBool("Hidden", false);

@@ -208,6 +208,7 @@ public class MainMenuScript : MonoBehaviour
 
 
         isConfirming = false;
+        confirmationGO.SetActive(false);
         isYes = false;
 
         // A LavaLayout object left in the scene means the menu should open straight into the
@@ -550,8 +551,10 @@ public class MainMenuScript : MonoBehaviour
         //Set Pressed
         currentButton.image.sprite = currentButton.spriteState.pressedSprite;
 
-        //Wait
+        //Wait, with the menu keys held back so the pressed entry is the one that acts
+        input.Menu.Disable();
         yield return new WaitForSeconds(selectTime);
+        input.Menu.Enable();
 
         //Undo Pressed
         currentButton.image.sprite = currentButton.spriteState.highlightedSprite;
@@ -618,10 +621,11 @@ public class MainMenuScript : MonoBehaviour
                     case 3:
                         creditsGO.SetActive(true);
                         inCredits = true;
-                        // Opening credits always resets the selection to Close, but only Close's
-                        // sprite is set; website and donate keep whatever sprite they last showed.
+                        // Opening credits always resets the selection to Close.
                         creditsCurrentlySelected = 2;
+                        websiteButton.image.sprite = websiteNormal;
                         closeButton.image.sprite = closeButton.spriteState.highlightedSprite;
+                        donateButton.image.sprite = donateNormal;
                         break;
                     case 4:
                         isConfirming = true;

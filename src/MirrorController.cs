@@ -251,12 +251,14 @@ public class MirrorController : MonoBehaviour
             
             // if the first object the beam hits is a glass window
             // then raycast from the glass should hit terrain (second raycast), if hit a plant, then light up the plant
-            if (hitAll[0].collider.gameObject.tag == "Glass" && hitAll.Length > 1 && hitAll[1].collider.tag == "Plant") {
+            if (hitAll[0].collider.gameObject.tag == "Glass" && hitAll.Length > 1) {
                 // Glass is the only thing the beam is traced past, and only the one object
                 // directly behind it is checked.
-                PlantController plant = hitAll[1].collider.gameObject.transform.parent.gameObject.GetComponent<PlantController>();
-                plant.BeingLit();
-                plant.mirror_lit = true;
+                if (hitAll[1].collider.tag == "Plant") {
+                    PlantController plant = hitAll[1].collider.gameObject.transform.parent.gameObject.GetComponent<PlantController>();
+                    plant.BeingLit();
+                    plant.mirror_lit = true;
+                }
 
                 // information to beam -- 0 is up, 1 is right diag, 2 is right, 3 is down right diag, 4 is down, 5 is down left diag, 6 is left, 7 is left up diag
                 // if it hits a plant mid diagonal, then calculate the distance

@@ -492,7 +492,10 @@ public class PauseScript : MonoBehaviour
     IEnumerator ButtonPress(Button currentButton)
     {
         currentButton.image.sprite = currentButton.spriteState.pressedSprite;
+        // Menu keys wait for the pressed button, so its own action is the one that runs.
+        input.Menu.Disable();
         yield return new WaitForSeconds(selectTime);
+        input.Menu.Enable();
         currentButton.image.sprite = currentButton.spriteState.highlightedSprite;
         ButtonAction();
         
@@ -607,7 +610,11 @@ public class PauseScript : MonoBehaviour
 
     private void SliderFinal()
     {
-        Time.timeScale = 0;
+        // A button press still waiting keeps its slowed time; ButtonAction pauses again after it.
+        if (input.Menu.Enter.enabled)
+        {
+            Time.timeScale = 0;
+        }
     }
 
     /// <summary>

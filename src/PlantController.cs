@@ -403,6 +403,7 @@ public class PlantController : MonoBehaviour
         }
         else if (growth_level > 0.8f)
         {
+            growthSoundPlayed[4] = false;
             growthSoundPlayed[3] = false;
             growthBarRenderer.sprite = growthBar5;
             plantAnimator.SetInteger("GrowthStage", 5);
@@ -478,7 +479,7 @@ public class PlantController : MonoBehaviour
                 }
                 else
                 {
-                    litIcon.SetActive(true);
+                    litIcon.SetActive(false);
                 }
             }
         }

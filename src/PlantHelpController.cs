@@ -78,7 +78,7 @@ public class PlantHelpController : MonoBehaviour
             else if (GetComponentInParent<PlantController>().lit == false && plantHasBeenLit == false)
 			{
                 rotateParent.GetComponent<SpriteRenderer>().sprite = lightText[currentLanguage];
-                StopCoroutine(DelayPlantLitBool());
+                StopAllCoroutines();
             }
             //else everything is hunky dory
             else

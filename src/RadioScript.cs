@@ -41,8 +41,9 @@ public class RadioScript : MonoBehaviour
             if(currentSong >= songStarts.Length)
             {
                 // With N songs, after the last one the index returns to 0 and nothing plays until
-                // the next trigger, which starts song 0 again; isPlaying stays true.
+                // the next trigger, which starts song 0 again.
                 currentSong = currentSong - songStarts.Length;
+                isPlaying = false;
                 musicNotes.SetActive(false);//music notes wont show if there are no songs playing
             }
             else

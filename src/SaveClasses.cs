@@ -67,7 +67,7 @@ public static class SaveSystem
         {
             BinaryFormatter formatter = new BinaryFormatter();
             formatter.Binder = new SaveBinder();
-            FileStream stream = new FileStream(path, FileMode.OpenOrCreate);
+            using FileStream stream = new FileStream(path, FileMode.OpenOrCreate);
 
             // The as cast yields null if the file holds another whitelisted type, such as Options.
             data = formatter.Deserialize(stream) as List<Level>;
@@ -160,6 +160,7 @@ public static class SaveSystem
 
         // Writes to disk as well, so callers that also save write the file twice.
         SaveGame(data);
+        PlayerPrefs.SetInt("Version", version);
         return data;
     }
 
@@ -193,7 +194,7 @@ public static class SaveSystem
         {
             BinaryFormatter formatter = new BinaryFormatter();
             formatter.Binder = new SaveBinder();
-            FileStream stream = new FileStream(path, FileMode.Open);
+            using FileStream stream = new FileStream(path, FileMode.Open);
 
             opt = formatter.Deserialize(stream) as Options;
             stream.Close();

@@ -36,7 +36,6 @@ public class Level
     public Level()
     {
         score = 0.0f;
-        // Fresh levels start marked as assisted.
-        used_assist = true;
+        used_assist = false;
     }
 }

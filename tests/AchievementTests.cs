@@ -28,7 +28,7 @@ public class AchievementTests : Scene
     [InlineData(13, 12, "FUTURE")]
     [InlineData(18, 17, "HARD_NORMAL")]
     [InlineData(22, 21, "HARD_ANCIENT")]
-    [InlineData(26, 25, "HARD_JUNGLE")]
+    [InlineData(28, 25, "HARD_JUNGLE")]
     [InlineData(30, 28, "HARD_FUTURE")]
     public void WorldIsCompletedAtHalfAndPerfectAtFull(int index, int block, string world)
     {
@@ -53,15 +53,11 @@ public class AchievementTests : Scene
     }
 
     [Fact]
-    public void HellLevelSetsItsAchievementsWithoutStoringThem()
+    public void HellLevelStoresItsAchievements()
     {
         Build();
-        List<Level> levels = Levels(16, 66f, 1);
-        achievements.NormalLevelCompleted(16, levels);
-        Assert.Empty(SteamUserStats.Stored);
-        Assert.True(SteamUserStats.GetAchievement("GETXHELL", out bool got) && got);
-        achievements.DogPetted();
-        Assert.Equal(new[] { "DOG", "GETXHELL", "GOTOHELL" }, SteamUserStats.Stored.OrderBy(a => a));
+        achievements.NormalLevelCompleted(16, Levels(16, 66f, 1));
+        Assert.Equal(new[] { "GETXHELL", "GOTOHELL" }, SteamUserStats.Stored.OrderBy(a => a));
     }
 
     [Fact]
@@ -71,7 +67,8 @@ public class AchievementTests : Scene
         for (int skin = 0; skin <= 4; skin++) achievements.UnlockedSkin(skin);
         achievements.HellMaxScore();
         achievements.TutorialCompleted();
-        Assert.Equal(new[] { "HELL_MAX_SCORE", "SKIN_ANCIENT", "SKIN_FUTURE", "SKIN_JUNGLE", "TUTORIAL" }, SteamUserStats.Stored.OrderBy(a => a));
+        achievements.DogPetted();
+        Assert.Equal(new[] { "DOG", "HELL_MAX_SCORE", "SKIN_ANCIENT", "SKIN_FUTURE", "SKIN_JUNGLE", "TUTORIAL" }, SteamUserStats.Stored.OrderBy(a => a));
     }
 
     [Fact]

@@ -61,29 +61,32 @@ public class AlienTests : Scene
         Assert.Equal(new Vector3(100, 100, 100), alien.transform.position);
     }
 
+    SwitchController lights;
+    Light2D sun, spot;
+    GameObject luminous, tracer;
+    Material lit = new Material { name = "lit" }, unlit = new Material { name = "unlit" };
+
+    void BuildSwitch() => Build(() =>
+    {
+        GameObject panel = Make("SwitchPanel", x: 2, y: 0);
+        Add<SpriteRenderer>(panel);
+        lights = Add<SwitchController>(panel);
+        lights.litMaterial = lit;
+        lights.unlitMaterial = unlit;
+        Vent("Vent", 2, 2, Make("Switch", "Switch", panel, 2, 0));
+        sun = Add<Light2D>(Make("Light", "Light"));
+        spot = Add<Light2D>(Make("Spot", "LightSpot"));
+        spot.enabled = false;
+        luminous = Make("Lamp", "Luminous");
+        Add<SpriteRenderer>(luminous);
+        Add<Animator>(luminous);
+        tracer = Make("Tracer", "Tracers");
+    });
+
     [Fact]
     public void AlienTurnsTheLightsOffAndTheSwitchTurnsThemOn()
     {
-        SwitchController lights = null;
-        Light2D sun = null, spot = null;
-        GameObject luminous = null, tracer = null;
-        Material lit = new Material { name = "lit" }, unlit = new Material { name = "unlit" };
-        Build(() =>
-        {
-            GameObject panel = Make("SwitchPanel", x: 2, y: 0);
-            Add<SpriteRenderer>(panel);
-            lights = Add<SwitchController>(panel);
-            lights.litMaterial = lit;
-            lights.unlitMaterial = unlit;
-            Vent("Vent", 2, 2, Make("Switch", "Switch", panel, 2, 0));
-            sun = Add<Light2D>(Make("Light", "Light"));
-            spot = Add<Light2D>(Make("Spot", "LightSpot"));
-            spot.enabled = false;
-            luminous = Make("Lamp", "Luminous");
-            Add<SpriteRenderer>(luminous);
-            Add<Animator>(luminous);
-            tracer = Make("Tracer", "Tracers");
-        });
+        BuildSwitch();
         Host.Run(4.5f);
         Assert.True(alien.animator.GetBool("SwitchArrival"));
         Host.Run(0.5f);
@@ -100,5 +103,17 @@ public class AlienTests : Scene
         Assert.Equal(lit, luminous.GetComponent<SpriteRenderer>().material);
         Assert.False(luminous.GetComponent<Animator>().GetBool("LightsOff"));
         Assert.False(spot.enabled);
+    }
+
+    [Fact]
+    public void AlienFleeingAtTheSwitchLeavesTheLightsOnAndStaysAway()
+    {
+        BuildSwitch();
+        Host.Run(4.5f);
+        alien.Flee();
+        Assert.False(alien.animator.GetBool("SwitchArrival"));
+        Host.Run(1.5f);
+        Assert.True(lights.well_lit);
+        Assert.Equal(new Vector3(100, 100, 100), alien.transform.position);
     }
 }

@@ -51,6 +51,28 @@ public class CatTests : Scene
         Host.Run(4.5f);
         Assert.Equal(2, AkSoundEngine.posted.Count(e => e == "Cat_Warning"));
         Assert.False(cat.fleeing);
+        Assert.False(cat.animator.GetBool("IsFleeing"));
+        Assert.Equal(1f, cat.animator.GetFloat("speed"));
+    }
+
+    [Fact]
+    public void CatChecksThePathToThePlantFromWhereItStands()
+    {
+        // A wall blocks the way from the entry point only; the cat has wandered past it, and a
+        // wander towards the plant would stop short at the second wall.
+        Build(-1f, () =>
+        {
+            cat.chase_mask = 1 << 9;
+            cat.wander_mask = 1 << 10;
+            Solid("EntryWall", "Untagged", -0.75f, 0, 0.1f, 9);
+            Solid("LeftWall", "Untagged", -1.5f, 0, 0.5f, 10);
+            Solid("PlantWall", "Untagged", 2f, 0, 1f, 10);
+        });
+        Host.Run(3.3f);
+        Assert.True(cat.transform.position.x > -0.75f);
+        Assert.False(near.knocked);
+        Host.Run(1.2f);
+        Assert.True(near.knocked);
     }
 
     [Fact]

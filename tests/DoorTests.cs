@@ -7,7 +7,8 @@ public class DoorTests : Scene
     [InlineData(0.6f, false, true)]
     [InlineData(0.3f, false, false)]
     [InlineData(0.3f, true, true)]
-    public void GateOpensWhenTheLevelBeforeIsPassedOrItWasOpenedBefore(float score, bool openedBefore, bool opens)
+    [InlineData(0.6f, true, true, 0)]
+    public void GateOpensWhenTheLevelBeforeIsPassedOrItWasOpenedBefore(float score, bool openedBefore, bool opens, int levelsNeeded = 5)
     {
         SaveLevels((4, score));
         if (openedBefore) PlayerPrefs.SetInt("Door2", 1);
@@ -22,7 +23,7 @@ public class DoorTests : Scene
             for (int child = 0; child < 3; child++) Make("Open" + child, parent: gate).SetActive(child != 0);
             door = Add<DoorScript>(gate);
             door.door_id = 2;
-            door.levels_needed = 5;
+            door.levels_needed = levelsNeeded;
             door.opening_delay = 1f;
         });
         Host.Run(0.9f);

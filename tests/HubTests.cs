@@ -234,7 +234,7 @@ public class HubTests : Scene
     }
 
     [Fact]
-    public void MovingStopsTheFilling()
+    public void MovingStopsTheFillingAndThePetting()
     {
         GoTo(can);
         Tap(Key.LeftCtrl);
@@ -246,6 +246,16 @@ public class HubTests : Scene
         Assert.False(script.can_filled);
         Assert.False(tap.GetComponentInChildren<Animator>().GetBool("TapOn"));
         Assert.True(Posted("Tap_Off"));
+
+        // The empty can is put down by the dog, then the dog is petted.
+        GoTo(dog);
+        Tap(Key.LeftCtrl);
+        Tap(Key.Space);
+        Assert.True(dog.GetComponent<Animator>().GetBool("BeingPet"));
+        Hold(Key.D, 0.1f);
+        Assert.False(dog.GetComponent<Animator>().GetBool("BeingPet"));
+        Host.Run(2f);
+        Assert.Equal(0, PlayerPrefs.GetInt("Dog"));
     }
 
     [Fact]

@@ -26,6 +26,7 @@ public class MainMenuTests : Scene
     public void HighlightWrapsAndQuitAsksFirst()
     {
         Load("MainMenu", MainMenuScene.Build);
+        Assert.False(Open("ConfirmationGO"));
         Assert.Equal("StartButtonHighlighted", Shown("StartButton"));
         Tap(Key.UpArrow, 0.3f);
         Assert.Equal(new[] { "StartButtonNormal", "OptionsButtonNormal", "CreditsButtonNormal", "QuitButtonHighlighted" },

@@ -26,14 +26,6 @@ public class MirrorTests : Scene
         return mirror;
     }
 
-    static GameObject Solid(string name, string tag, float x, float y, float size)
-    {
-        GameObject go = Make(name, tag, x: x, y: y);
-        go.layer = solid;
-        Add<BoxCollider2D>(go).size = new Vector2(size, size);
-        return go;
-    }
-
     static PlantController LitPlant(string name, float x, float y)
     {
         PlantController plant = Plant(name, x, y);
@@ -54,6 +46,11 @@ public class MirrorTests : Scene
             mirror = Mirror("Mirror", 0, 0, "Right");
             wall = Solid("Wall", "Untagged", 5, 0, 1);
         });
+        Host.Run(0.1f);
+        Assert.True(mirror.beams[2].activeSelf);
+        Assert.Equal(4.5f * 32f / 365f, Beam(mirror, 2).fillAmount, 4);
+        Assert.Equal(4.5f, mirror.impactLight.transform.position.x, 4);
+        Solid("Glass", "Glass", 2, 0, 0.5f);
         Host.Run(0.1f);
         Assert.True(mirror.beams[2].activeSelf);
         Assert.Equal(4.5f * 32f / 365f, Beam(mirror, 2).fillAmount, 4);

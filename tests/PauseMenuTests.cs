@@ -100,6 +100,9 @@ public class PauseMenuTests : Scene
         Tap(Key.Escape, 0.1f);
         Tap(Key.DownArrow, 0.1f);
         Tap(Key.DownArrow, 0.1f);
+        // Keys pressed while Controls is still pressed neither move nor press again.
+        Tap(Key.Enter);
+        Tap(Key.DownArrow);
         Tap(Key.Enter, 2.5f);
         Assert.True(pause.controlsGO.activeSelf);
         Assert.True(pause.keyboard.activeSelf);

@@ -21,10 +21,9 @@ public class SaveTests : Scene
     {
         List<Level> levels = SaveSystem.LoadGame();
         Assert.Equal(40, levels.Count);
-        Assert.All(levels, l => Assert.True(l.score == 0f && l.used_assist));
+        Assert.All(levels, l => Assert.True(l.score == 0f && !l.used_assist));
         Assert.True(File.Exists(SaveFile));
 
-        PlayerPrefs.SetInt("Version", 1);
         levels[3].score = 0.75f;
         levels[39].score = 1f;
         SaveSystem.SaveGame(levels);

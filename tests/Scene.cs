@@ -38,6 +38,15 @@ public abstract class Scene : IDisposable
         return box;
     }
 
+    // A solid square box on the given layer, such as a wall or a glass pane.
+    protected static GameObject Solid(string name, string tag, float x, float y, float size, int layer = 8)
+    {
+        GameObject go = Make(name, tag, x: x, y: y);
+        go.layer = layer;
+        Add<BoxCollider2D>(go).size = new Vector2(size, size);
+        return go;
+    }
+
     protected static Sprite[] Sprites(string name, int count) => Enumerable.Range(0, count).Select(i => new Sprite { name = name + i }).ToArray();
 
     protected static void SaveLevels(params (int index, float score)[] scores)
