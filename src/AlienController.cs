@@ -156,6 +156,10 @@ public class AlienController : MonoBehaviour
         {
             // Ends a switch visit cut short, so its coroutine cannot send a later alien back.
             StopAllCoroutines();
+            if (animator.GetBool("SwitchArrival"))
+            {
+                AkSoundEngine.PostEvent("Start_Alien_Walking", gameObject);
+            }
             animator.SetBool("SwitchArrival", false);
             returning = true;
             moving = false;

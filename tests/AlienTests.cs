@@ -112,6 +112,7 @@ public class AlienTests : Scene
         Host.Run(4.5f);
         alien.Flee();
         Assert.False(alien.animator.GetBool("SwitchArrival"));
+        Assert.Equal("Start_Alien_Walking", AkSoundEngine.posted[^1]);
         Host.Run(1.5f);
         Assert.True(lights.well_lit);
         Assert.Equal(new Vector3(100, 100, 100), alien.transform.position);
