@@ -40,8 +40,8 @@ public class DoorScript : MonoBehaviour
     IEnumerator CheckIfOpen()
     {
         // Two half waits add up to the whole opening_delay.
-        yield return new WaitForSeconds(((opening_delay/2)));
-        yield return new WaitForSeconds(((opening_delay/2)));
+        yield return new WaitForSeconds(opening_delay/2);
+        yield return new WaitForSeconds(opening_delay/2);
         GameObject[] plants = GameObject.FindGameObjectsWithTag("LevelPlant");
         GameObject plant = null;
         // The check is skipped when there is no level plant; with no match the plant is null and

@@ -79,7 +79,7 @@ public class EndScript : MonoBehaviour
 
         // On normal levels DelayAppear is left to an outside caller, and until then canInput stays
         // false and every key is ignored.
-        if (!moreLevels || (tutorial))
+        if (!moreLevels || tutorial)
         {
             DelayAppear();
         }

@@ -295,7 +295,7 @@ public class LevelSelectScript : MonoBehaviour
         {
             // A pickup press first cancels any running water, tap or pet action and stops rumble.
             // Only then is the can picked up or put down.
-            if (((Time.timeScale == 1f) && (currently_interacting)))
+            if (Time.timeScale == 1f && currently_interacting)
             {
                 if (plant && can_filled && (has_can || has_hard_can))
                 {

@@ -117,13 +117,13 @@ public class MainMenuScript : MonoBehaviour
         //set canvas active
         if (temp_options.language == "Spanish")
         {
-            (GameObject.FindGameObjectWithTag("CanvasSpanish")).SetActive(true);
-            (GameObject.FindGameObjectWithTag("CanvasEnglish")).SetActive(false);
+            GameObject.FindGameObjectWithTag("CanvasSpanish").SetActive(true);
+            GameObject.FindGameObjectWithTag("CanvasEnglish").SetActive(false);
         }
         else if (temp_options.language == "English")
         {
-            (GameObject.FindGameObjectWithTag("CanvasEnglish")).SetActive(true);
-            (GameObject.FindGameObjectWithTag("CanvasSpanish")).SetActive(false);
+            GameObject.FindGameObjectWithTag("CanvasEnglish").SetActive(true);
+            GameObject.FindGameObjectWithTag("CanvasSpanish").SetActive(false);
         }
 
         //buttons
@@ -133,17 +133,17 @@ public class MainMenuScript : MonoBehaviour
         // canvas of the chosen language.
         creditsGO = GameObject.FindGameObjectWithTag("CreditsGO");
 
-        startButton = (GameObject.FindGameObjectWithTag("StartButton")).GetComponent<Button>();
-        optionsButton = (GameObject.FindGameObjectWithTag("OptionsButton")).GetComponent<Button>();
-        creditsButton = (GameObject.FindGameObjectWithTag("CreditsButton")).GetComponent<Button>();
-        quitButton = (GameObject.FindGameObjectWithTag("QuitButton")).GetComponent<Button>();
+        startButton = GameObject.FindGameObjectWithTag("StartButton").GetComponent<Button>();
+        optionsButton = GameObject.FindGameObjectWithTag("OptionsButton").GetComponent<Button>();
+        creditsButton = GameObject.FindGameObjectWithTag("CreditsButton").GetComponent<Button>();
+        quitButton = GameObject.FindGameObjectWithTag("QuitButton").GetComponent<Button>();
 
-        websiteButton = (GameObject.FindGameObjectWithTag("WebsiteButton")).GetComponent<Button>();
-        closeButton = (GameObject.FindGameObjectWithTag("CloseButton")).GetComponent<Button>();
-        donateButton = (GameObject.FindGameObjectWithTag("DonateButton")).GetComponent<Button>();
+        websiteButton = GameObject.FindGameObjectWithTag("WebsiteButton").GetComponent<Button>();
+        closeButton = GameObject.FindGameObjectWithTag("CloseButton").GetComponent<Button>();
+        donateButton = GameObject.FindGameObjectWithTag("DonateButton").GetComponent<Button>();
 
-        yesButton = (GameObject.FindGameObjectWithTag("YesButton")).GetComponent<Button>();
-        noButton = (GameObject.FindGameObjectWithTag("NoButton")).GetComponent<Button>();
+        yesButton = GameObject.FindGameObjectWithTag("YesButton").GetComponent<Button>();
+        noButton = GameObject.FindGameObjectWithTag("NoButton").GetComponent<Button>();
 
 
         //base sprites

@@ -281,7 +281,7 @@ public class MirrorController : MonoBehaviour
                     }
                     
                     // point is a Vector2, so the light is placed at z = 0.
-                    impactLight.transform.position = hitAll[1].point * 1f; // place a light
+                    impactLight.transform.position = hitAll[1].point; // place a light
                     // our sprites are now huge, so we need to take the distance * by 32 to get the right scale (Unity itself calculates the right distance apparently)
                     // based on sprite, we need to add a bit more distance to the beam because of pixel size gap, outside of wall, each index value of beam has a value of 365 (horizontal/vertical) or 190 (diagonal) pixels
                     beams[index].SetActive(true);
@@ -289,8 +289,8 @@ public class MirrorController : MonoBehaviour
                 }else{
                     // Diagonals scale by sin 45° (about 0.707), divide by 265 and add 0.05. A hit
                     // at 5 units gives 5*32*0.707/265 + 0.05 ≈ 0.48.
-                    float distance_added_length = hitAll[1].distance*1*32f*Mathf.Sin((float)System.Math.PI/4)/265f;  // math to grab the pixel distance correctly
-                    impactLight.transform.position = hitAll[1].point * 1f; // place a light
+                    float distance_added_length = hitAll[1].distance*32f*Mathf.Sin((float)System.Math.PI/4)/265f;  // math to grab the pixel distance correctly
+                    impactLight.transform.position = hitAll[1].point; // place a light
                     beams[index].SetActive(true);
                     distance_added_length += 0.05f;
                     beams[index].GetComponent<UnityEngine.UI.Image>().fillAmount = distance_added_length;
@@ -317,12 +317,12 @@ public class MirrorController : MonoBehaviour
                     }
                     // our sprites are now huge, so we need to take the distance * by 32 to get the right scale (Unity itself calculates the right distance apparently)
                     // based on sprite, we need to add a bit more distance to the beam because of pixel size gap, outside of wall, each index value of beam has a value of 365 (horizontal/vertical) or 190 (diagonal) pixels
-                    impactLight.transform.position = hitAll[0].point * 1f; // place a light
+                    impactLight.transform.position = hitAll[0].point; // place a light
                     beams[index].SetActive(true);
                     beams[index].GetComponent<UnityEngine.UI.Image>().fillAmount = fill_amount;
                 }else{
                     // this is a hard coded "fix" to deal with the lack of pixels separation between wall and background
-                    float distance_added_length = hitAll[0].distance*1*32f*Mathf.Sin((float)System.Math.PI/4);  // math to grab the pixel distance correctly
+                    float distance_added_length = hitAll[0].distance*32f*Mathf.Sin((float)System.Math.PI/4);  // math to grab the pixel distance correctly
                     // diagonal beams are 200 pixels per distance, the extra ones are 220 pixels per distance
                     float fill_amount = 0f;
                     if (index == 1 || index == 7) {
@@ -330,7 +330,7 @@ public class MirrorController : MonoBehaviour
                     } else {
                         fill_amount = distance_added_length/200f;
                     }
-                    impactLight.transform.position = hitAll[0].point * 1f; // place a light
+                    impactLight.transform.position = hitAll[0].point; // place a light
                     beams[index].SetActive(true);
                     fill_amount += 0.05f; // accounts for a small pixel amount (vertices differences)
                     beams[index].GetComponent<UnityEngine.UI.Image>().fillAmount = fill_amount;

@@ -22,7 +22,7 @@ public class PoisonCloud : MonoBehaviour
     void Start()
     {
         plant = GetComponentInParent<PlantController>();
-        player = ((GameObject) GameObject.FindGameObjectWithTag("Player")).GetComponent<PlayerController>();
+        player = GameObject.FindGameObjectWithTag("Player").GetComponent<PlayerController>();
         poison = transform.GetChild(0).gameObject;
         anim = transform.GetChild(0).GetComponentInChildren<Animator>();
     }
@@ -83,7 +83,7 @@ public class PoisonCloud : MonoBehaviour
     /// With fanned false the cloud only waits and reappears, without playing the stop animation
     /// first.
     /// </summary>
-    public System.Collections.IEnumerator DissipateSmoke(float duration, int fan_angle, bool fanned)
+    public IEnumerator DissipateSmoke(float duration, int fan_angle, bool fanned)
     {
         if(fanned)
         {
