@@ -67,11 +67,6 @@ public class HellScript : MonoBehaviour
 
         Layouts = GameObject.FindGameObjectsWithTag("LavaLayout");
 
-        ContactFilter2D contactFilter2D;
-        contactFilter2D = new ContactFilter2D();
-        contactFilter2D.NoFilter();
-
-
         int choice = Random.Range(0, Layouts.Length);
 
         foreach (var Layout in Layouts) { Layout.SetActive(false); }

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.InputSystem;
 using UnityEngine.UI;
-using UnityEngine.Windows;
 using UnityEngine.SceneManagement;
 
 public class LevelSelectScript : MonoBehaviour

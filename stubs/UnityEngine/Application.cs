@@ -90,9 +90,3 @@ namespace UnityEngine.SceneManagement
         public static Scene GetActiveScene() => new Scene { name = Host.active_scene };
     }
 }
-
-namespace UnityEngine.Windows
-{
-    // The scripts import this namespace and use nothing from it.
-    internal static class Namespace { }
-}

@@ -112,12 +112,6 @@ namespace UnityEngine
         public static implicit operator bool(RaycastHit2D hit) => hit.collider != null;
     }
 
-    public struct ContactFilter2D
-    {
-        public bool useTriggers;
-        public void NoFilter() { useTriggers = true; }
-    }
-
     public static class Physics2D
     {
         public const int DefaultRaycastLayers = ~(1 << 2);
