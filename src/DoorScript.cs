@@ -59,8 +59,8 @@ public class DoorScript : MonoBehaviour
             
             // The PlayerPrefs key is per door id, so once opened a door stays open in later
             // sessions.
-            string temp = "Door" + door_id;
-            if ((plant != null && plant.GetComponent<LevelPlantController>().score >= 0.5) || PlayerPrefs.GetInt(temp, 0) == 1)
+            string door_key = "Door" + door_id;
+            if ((plant != null && plant.GetComponent<LevelPlantController>().score >= 0.5) || PlayerPrefs.GetInt(door_key, 0) == 1)
             {
                 if (initialDoor)
                 {
@@ -75,7 +75,7 @@ public class DoorScript : MonoBehaviour
 
                 // The open state is saved before the visuals change, so it survives a scene
                 // reload.
-                PlayerPrefs.SetInt(temp, 1);
+                PlayerPrefs.SetInt(door_key, 1);
                 locked = false;
                 GetComponent<SpriteRenderer>().enabled = false;
                 

@@ -26,7 +26,7 @@ public class HellScript : MonoBehaviour
     public Transform BorderLeft;
     public Transform BorderRight;
 
-    private GameObject tempGO;
+    private GameObject lastSpawned;
 
     public GameObject plantPrefab;
     public GameObject poisonPlantPrefab;
@@ -42,14 +42,12 @@ public class HellScript : MonoBehaviour
         if (Random.Range(0f, 1f) > 0.5f)
         {
             gameController1.SetActive(true);
-            float random = Random.Range(-2.7f, 1.1f);
-            gameController1.transform.position = new Vector3(gameController1.transform.position.x, random, gameController1.transform.position.z);
+            gameController1.transform.position = new Vector3(gameController1.transform.position.x, Random.Range(-2.7f, 1.1f), gameController1.transform.position.z);
         }
         else
         {
             gameController2.SetActive(true);
-            float random = Random.Range(0.3f, 1.4f);
-            gameController2.transform.position = new Vector3(gameController2.transform.position.x, random, gameController2.transform.position.z);
+            gameController2.transform.position = new Vector3(gameController2.transform.position.x, Random.Range(0.3f, 1.4f), gameController2.transform.position.z);
         }
     }
 
@@ -61,8 +59,8 @@ public class HellScript : MonoBehaviour
 
         // Far-off marker so the first spawn passes the distance check; it is then replaced by each
         // newly spawned object.
-        tempGO = new GameObject();
-        tempGO.transform.position = new Vector3(100f, 100f);
+        lastSpawned = new GameObject();
+        lastSpawned.transform.position = new Vector3(100f, 100f);
 
 
         Layouts = GameObject.FindGameObjectsWithTag("LavaLayout");
@@ -119,15 +117,15 @@ public class HellScript : MonoBehaviour
             pos.y = Random.Range(BorderBottom.position.y, BorderTop.position.y);
 
 
-        } while (Physics2D.OverlapCircle(new Vector2(pos.x, pos.y), 0.75f, layerMask) || Vector2.Distance(new Vector2(pos.x, pos.y), tempGO.transform.position) < 4);
+        } while (Physics2D.OverlapCircle(new Vector2(pos.x, pos.y), 0.75f, layerMask) || Vector2.Distance(new Vector2(pos.x, pos.y), lastSpawned.transform.position) < 4);
 
-        Debug.Log("Distance: " + Vector2.Distance(new Vector2(pos.x, pos.y), tempGO.transform.position));
-        tempGO = Instantiate(prefab, pos, Quaternion.identity);
-        Debug.Log(tempGO.name);
+        Debug.Log("Distance: " + Vector2.Distance(new Vector2(pos.x, pos.y), lastSpawned.transform.position));
+        lastSpawned = Instantiate(prefab, pos, Quaternion.identity);
+        Debug.Log(lastSpawned.name);
         yield return null;
     }
 
-    private IEnumerator MoveGameObject(GameObject prefab)
+    private IEnumerator MoveGameObject(GameObject target)
     {
         do
         {
@@ -137,7 +135,7 @@ public class HellScript : MonoBehaviour
             pos.y = Random.Range(BorderBottom.position.y, BorderTop.position.y);
 
             // The tap is tested at height 1.3 and then placed at 2.
-            if (prefab == tap)
+            if (target == tap)
             {
                 pos.y = 1.3f;
             }
@@ -146,13 +144,13 @@ public class HellScript : MonoBehaviour
 
 
 
-        if (prefab == tap)
+        if (target == tap)
         {
             pos.y = 2f;
         }
 
-        prefab.transform.position = pos;
-        Debug.Log(prefab.name);
+        target.transform.position = pos;
+        Debug.Log(target.name);
 
         yield return null;
     }

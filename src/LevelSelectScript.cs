@@ -705,13 +705,13 @@ public class LevelSelectScript : MonoBehaviour
         {
             if (level.transform.parent.name != "Level17")
             {
-                LevelPlantController plantPrefab = level.GetComponentInParent<LevelPlantController>();
-                if (plantPrefab.hard_level_index != 17)
+                LevelPlantController levelPlant = level.GetComponentInParent<LevelPlantController>();
+                if (levelPlant.hard_level_index != 17)
                 {
                     // hard_level_index is 1-based here: index n reads levels[n - 1]. A score above
                     // 0.5 marks that level as cleared, so only cleared levels show the hard-can
                     // star animation. Index 17 skips the lookup and is always toggled.
-                    if (levels[plantPrefab.hard_level_index - 1].score > 0.5f)
+                    if (levels[levelPlant.hard_level_index - 1].score > 0.5f)
                     {
                         level.GetComponent<Animator>().SetBool("HasHardCan", active);
                     }
@@ -789,13 +789,13 @@ public class LevelSelectScript : MonoBehaviour
             {
                 if (level.transform.parent.name != "Level17" && level.transform.parent.name != "Level0")
                 {
-                    LevelPlantController plantPrefab = level.GetComponentInParent<LevelPlantController>();
-                    if (plantPrefab.hard_level_index != 17)
+                    LevelPlantController levelPlant = level.GetComponentInParent<LevelPlantController>();
+                    if (levelPlant.hard_level_index != 17)
                     {
                         // Mirrors SwapHardStars: only plants whose level score is below 0.5 are
                         // flagged while the hard can is held. Deactivation clears the flag on
                         // every plant except Level0 and Level17.
-                        if (levels[plantPrefab.hard_level_index - 1].score < 0.5f)
+                        if (levels[levelPlant.hard_level_index - 1].score < 0.5f)
                         {
                             level.GetComponent<Animator>().SetBool("HoldingHardCan", true);
                         }
@@ -864,12 +864,12 @@ public class LevelSelectScript : MonoBehaviour
                 }
                 else if (has_hard_can)
                 {
-                    LevelPlantController plantPrefab = plant.GetComponent<LevelPlantController>();
+                    LevelPlantController levelPlant = plant.GetComponent<LevelPlantController>();
                     // The hard scene name is the hard_level_index plus one. For example, index 3
                     // loads "Level4".
-                    int level = plantPrefab.hard_level_index + 1;
+                    int level = levelPlant.hard_level_index + 1;
                     string level_name = "Level" + level;
-                    if (plantPrefab.hardmode_unlocked)
+                    if (levelPlant.hardmode_unlocked)
                     {
                         if (Application.CanStreamedLevelBeLoaded(level_name))
                         {
@@ -1309,9 +1309,9 @@ public class LevelSelectScript : MonoBehaviour
         // Layer weights are saved before the controller swap and restored afterwards, so the
         // carrying or filled-can layers stay set across an outfit change. Only layers 0 to 8 are
         // kept, which covers the highest layer used here (8).
-        float[] temp = new float[9];
+        float[] layer_weights = new float[9];
         for(int i = 0; i < 9; i++){
-            temp[i] = animator.GetLayerWeight(i);
+            layer_weights[i] = animator.GetLayerWeight(i);
         }
 
         skin_index = PlayerPrefs.GetInt("Skin", 0);
@@ -1334,7 +1334,7 @@ public class LevelSelectScript : MonoBehaviour
         }
 
         for(int i = 0; i < 9; i++){
-            animator.SetLayerWeight(i, temp[i]);
+            animator.SetLayerWeight(i, layer_weights[i]);
         }
     }
     

@@ -23,11 +23,11 @@ public class PlantCatCollision : MonoBehaviour
             // carry a CatController or the next lines throw.
             GetComponentInParent<PlantController>().KnockOver(collision.transform.position.x);
 
-            CatController cat1 = collision.gameObject.GetComponent<CatController>();
-            cat1.Escape();
+            CatController cat = collision.gameObject.GetComponent<CatController>();
+            cat.Escape();
 
             // Cleared after Escape so the cat's walk animation stops even if Escape left it set.
-            cat1.animator.SetBool("IsMoving", false);
+            cat.animator.SetBool("IsMoving", false);
         }
     }
 }
