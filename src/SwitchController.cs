@@ -1,4 +1,4 @@
-using Experimental = UnityEngine.Experimental;
+using UnityEngine.Experimental.Rendering.Universal;
 using UnityEngine;
 
 public class SwitchController : MonoBehaviour
@@ -31,7 +31,7 @@ public class SwitchController : MonoBehaviour
 
             foreach (GameObject lightSpot in lightSpots)
             {
-                lightSpot.GetComponent<Experimental.Rendering.Universal.Light2D>().enabled = true;
+                lightSpot.GetComponent<Light2D>().enabled = true;
             }
         }
     }
@@ -54,7 +54,7 @@ public class SwitchController : MonoBehaviour
                 tracer.SetActive(false);
             }
 
-            GameObject.FindGameObjectWithTag("Light").GetComponent<Experimental.Rendering.Universal.Light2D>().intensity = lights_off_intensity;
+            GameObject.FindGameObjectWithTag("Light").GetComponent<Light2D>().intensity = lights_off_intensity;
 
             AkSoundEngine.PostEvent("Switch_Light", gameObject);
 
@@ -91,7 +91,7 @@ public class SwitchController : MonoBehaviour
                 tracer.SetActive(false);
             }
 
-            GameObject.FindGameObjectWithTag("Light").GetComponent<Experimental.Rendering.Universal.Light2D>().intensity = 1f;
+            GameObject.FindGameObjectWithTag("Light").GetComponent<Light2D>().intensity = 1f;
 
             AkSoundEngine.PostEvent("Switch_Light", gameObject);
 
@@ -118,7 +118,7 @@ public class SwitchController : MonoBehaviour
 
         foreach (GameObject lightSpot in lightSpots)
         {
-            lightSpot.GetComponent<Experimental.Rendering.Universal.Light2D>().enabled = activate;
+            lightSpot.GetComponent<Light2D>().enabled = activate;
         }
     }
 
